@@ -121,6 +121,7 @@ public class PlayerControl : MonoBehaviour {
 					GlobalScript.bGamePaused = false;
 					iButtonPause.guiTexture.enabled = true;
 					isTaptoStart.gameObject.renderer.enabled = false;
+					return;
 				}
 			}
 

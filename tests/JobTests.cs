@@ -143,6 +143,20 @@ public class JobTests {
 	}
 
 	[Fact]
+	public void PauseHoldsAndTheResumingTapDoesNotFlap () {
+		Game();
+		Run("tap", "wait 55", "click xButtonPause", "wait 1");
+		Assert.True(Shown("sTaptoStart"));
+		Vector3 bird = Position("Bird"), pipe = Position("Pipe(Clone)");
+		Run("wait 20");
+		Assert.Equal(bird.y, Position("Bird").y);
+		Assert.Equal(pipe.x, Position("Pipe(Clone)").x);
+		Assert.DoesNotContain("sound flap", Run("tap", "wait 2"));
+		Assert.True(Position("Bird").y < bird.y && !Shown("sTaptoStart"));
+		Assert.Contains("sound flap", Run("tap", "wait 1"));
+	}
+
+	[Fact]
 	public void CrashEndsTheRoundAndSavesANewBest () {
 		PlayerPrefs.SetInt("iHighScore", 0);
 		Game();
