@@ -261,10 +261,7 @@ namespace UnityEngine {
 				build(Application.loadedLevel);
 			}
 			foreach (MonoBehaviour b in Scripts().Where(b => !b.bStarted))
-			{
-				b.bStarted = true;
 				Call(b, "Start", null);
-			}
 			foreach (Rigidbody2D r in objects.Where(o => o.bActive).Select(o => o.GetComponent<Rigidbody2D>()).Where(r => r != null).ToArray())
 			{
 				r.velocity.y -= 9.81f * r.gravityScale * fStep;
@@ -293,8 +290,18 @@ namespace UnityEngine {
 			return objects.Where(o => o.bActive).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
 		}
 
+		// A script not yet started starts before any message but Awake, as it would before a contact.
 		internal static void Call (Component c, string sMethod, object value) {
-			MethodInfo m = c is MonoBehaviour && c.gameObject.bActive ? c.GetType().GetMethod(sMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null || !c.gameObject.bActive)
+				return;
+			if (!b.bStarted && sMethod != "Awake")
+			{
+				b.bStarted = true;
+				if (sMethod != "Start")
+					Call(b, "Start", null);
+			}
+			MethodInfo m = c.GetType().GetMethod(sMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m != null)
 				m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
 		}
