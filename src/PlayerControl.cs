@@ -125,7 +125,7 @@ public class PlayerControl : MonoBehaviour {
 				}
 			}
 
-			// Return here so the tap that paused or resumed is not also taken as a flap below.
+			// Return here so the tap that paused is not also taken as a flap below.
 			if (GlobalScript.bGamePaused)
 			{
 				return;
