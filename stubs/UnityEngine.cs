@@ -181,11 +181,12 @@ namespace UnityEngine {
 
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;
-		public float gravityScale = 1f, mass = 1f;
+		public float gravityScale = 1f;
 
+		// Every body has a mass of 1.
 		public void AddForce (Vector2 force) {
-			velocity.x += force.x / mass * Engine.fStep;
-			velocity.y += force.y / mass * Engine.fStep;
+			velocity.x += force.x * Engine.fStep;
+			velocity.y += force.y * Engine.fStep;
 		}
 	}
 
