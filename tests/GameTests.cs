@@ -4,9 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, through the example's scenes and commands. The scripts keep
-// static state, so the tests of this one class run one at a time.
-public class JobTests {
+// What the game does, through the example's scenes and commands. The scripts keep static state, so
+// the tests of this one class run one at a time.
+public class GameTests {
 
 	// Runs the commands and returns what they printed.
 	static string Run (params string[] commands) {
